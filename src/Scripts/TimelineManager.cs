@@ -39,6 +39,7 @@ public class TimelineManager : MonoBehaviour {
 			case StorySegment.Radio:
 
 				radio.GetComponent<BoxCollider>().enabled = true;
+				GameObject.Find("Room/Props/book").GetComponent<bookScript>().Trigger();
 					
 				picture.NextPicture();
 
