@@ -125,7 +125,7 @@ public static class Host {
 		Rig();
 		Obj("GameManager").AddComponent<GazeSelectionManager>();
 
-		SetIntroWords words = Target("Intro", 0, 1.7f, 3).AddComponent<SetIntroWords>();
+		IntroText words = Target("Intro", 0, 1.7f, 3).AddComponent<IntroText>();
 		GameObject intro = words.gameObject;
 		words.title = Obj("title", intro);
 		words.presents = Obj("presents", intro, false).AddComponent<Renderer>().gameObject;

@@ -29,12 +29,16 @@ public class JobTests {
 
 	[Fact]
 	public void IntroRunsToTheInstructionThenTwoPressesLoadTheRoom () {
+		//the engine binds each script to its objects by the script's file name
+		foreach (string dir in new[] {"Assets", "Scripts"})
+			foreach (string file in Directory.GetFiles("../../../../src/" + dir, "*.cs", SearchOption.AllDirectories))
+				Assert.True(typeof(IntroText).Assembly.GetType(Path.GetFileNameWithoutExtension(file)) != null, file);
 		Host.Load("intro");
 		Host.Wait(2);
 		Host.Trigger(); //too early: changes nothing
 		Host.Wait(30);
 		Assert.True(Shown("Intro", "instruct1"));
-		Assert.Equal(SetIntroWords.IntroTimeline.TurnOn, Get<SetIntroWords>("Intro").timeline);
+		Assert.Equal(IntroText.IntroTimeline.TurnOn, Get<IntroText>("Intro").timeline);
 		Host.Trigger();
 		Host.Wait(1);
 		Assert.False(Shown("Intro", "title")); //the title comes while the player looks away

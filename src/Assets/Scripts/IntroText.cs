@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Valve.VR;
 
-public class SetIntroWords : MonoBehaviour {
+public class IntroText : MonoBehaviour {
 
 	public enum IntroTimeline {Start, Presents, LightsOut, TurnOn, Sisters, TurnOff, End}
 
