@@ -136,7 +136,7 @@ public class IntroText : MonoBehaviour {
 				}
 			}
 
-			if (timer > 5f) {
+			if (timer > lightsOutTime) {
 
 				Timeline = IntroTimeline.LightsOut;
 				timer = 0;
